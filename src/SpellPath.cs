@@ -48,6 +48,11 @@ public class SpellPath : MonoBehaviour
         return targetLocation;
     }
 
+    void Start()
+    {
+        TargetLocation();
+    }
+
     void TargetLocation()
     {
         Vector2 position = Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight, Camera.main.nearClipPlane));  // x= 0

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UnitInfo : MonoBehaviour
+{
+    public string secondaryText;
+}
