@@ -31,6 +31,11 @@ public class AbilityDisplay : MonoBehaviour
         // добавляет функцию на кнопку upgradeButton для её вызова
         upgradeButton.onClick.AddListener(buyAbility);
         loadUpgrades = (LoadUpgrades)FindObjectOfType(typeof(LoadUpgrades));
+    }
+
+    // Filled on Start, once LoadUpgrades has applied the saved state on its Awake.
+    private void Start()
+    {
         setInfo();
     }
 
@@ -149,9 +154,9 @@ public class AbilityDisplay : MonoBehaviour
                 isCompleted = ability.isCompleted;
             }
             loadUpgrades.savePurchasedUpgrade(name);
-            // Entries whose name ends in "_5" do not unlock an upper sibling; they mark themselves
-            // next and refresh instead.
-            if (!name.EndsWith("_5"))
+            // Entries whose name ends in "_5", and the topmost entry, do not unlock an upper sibling;
+            // they mark themselves next and refresh instead.
+            if (!name.EndsWith("_5") && UpNextSibling() != null)
                 loadUpgrades.nextUpgrade(GetUpSibiling().name);
             else
             {
@@ -198,9 +203,8 @@ public class AbilityDisplay : MonoBehaviour
     {
         int sibling = transform.GetSiblingIndex();
         if (transform.parent == null) return null;
-        // An index of 0 gives -1 here; GetChild(-1) is then reached because this check only guards
-        // the upper bound, so the topmost entry has no upper sibling to return.
-        if (transform.parent.childCount <= sibling - 1) return null;
+        // The topmost entry (index 0) has no upper sibling.
+        if (sibling == 0 || transform.parent.childCount <= sibling - 1) return null;
         return transform.parent.GetChild(sibling - 1);
     }
     private Transform DownNextSibling(Transform transformObj)

@@ -6,8 +6,8 @@ public class LoadUpgrades : MonoBehaviour
     public static string purchasedAbility = null;
     public List<Ability> upgrades;
     private GameProgressData progress;
-    // Start is called before the first frame update
-    void Start()
+    // Reads progress and applies the saved state on wake, before the entries fill themselves on Start.
+    void Awake()
     {
         progress = DataManager.instance.progress;
 

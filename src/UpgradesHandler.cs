@@ -53,13 +53,8 @@ public class UpgradesHandler : MonoBehaviour
 
     private int getAbilityPrice()
     {
-        // Levels 0 and 1 both cost prices[0]; level n from 1 up costs prices[n-1], for example
-        // level 3 costs prices[2].
-        if (allButtons.selectedUpgrade.currentLevel == 0)
-        {
-            return allButtons.selectedUpgrade.prices[allButtons.selectedUpgrade.currentLevel];
-        }
-        return allButtons.selectedUpgrade.prices[allButtons.selectedUpgrade.currentLevel - 1];
+        // The price of the current level, as AbilityDisplay charges it: level 3 costs prices[3].
+        return allButtons.selectedUpgrade.prices[allButtons.selectedUpgrade.currentLevel];
     }
 
     private bool canUpgrade()
