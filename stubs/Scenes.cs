@@ -42,6 +42,7 @@ namespace UnityEngine.SceneManagement
     {
         static readonly List<Scene> loaded = new List<Scene>();
         static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
+        static readonly List<string> queued = new List<string>();
         static int nextHandle;
         internal static int activeHandle;
 
@@ -69,8 +70,14 @@ namespace UnityEngine.SceneManagement
             return operation;
         }
 
+        // Adds the scene; while an async load waits to be let in, it is queued behind it, as the engine does.
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
+            if (operations.Count > 0)
+            {
+                queued.Add(sceneName);
+                return;
+            }
             Scene scene = Open(sceneName);
             if (sceneLoaded != null) sceneLoaded(scene, mode);
         }
@@ -87,6 +94,7 @@ namespace UnityEngine.SceneManagement
         {
             loaded.Clear();
             operations.Clear();
+            queued.Clear();
             sceneLoaded = null;
             activeHandle = Open(sceneName).handle;
         }
@@ -111,6 +119,11 @@ namespace UnityEngine.SceneManagement
                 operation.progress = 1f;
                 operation.isDone = true;
                 if (sceneLoaded != null) sceneLoaded(scene, LoadSceneMode.Single);
+                foreach (string name in queued.ToArray())
+                {
+                    queued.Remove(name);
+                    LoadScene(name, LoadSceneMode.Additive);
+                }
             }
         }
     }

@@ -45,7 +45,7 @@ public class PathTests
         Assert.Equal("Level1", SceneManager.GetActiveScene().name);
         Host.Seconds(1);
         Assert.Equal("Level2", SceneManager.GetActiveScene().name);
-        Assert.Equal(!exit, loads.Contains("LevelUI Additive"));
+        Assert.Equal(!exit, SceneManager.sceneCount == 2 && SceneManager.GetSceneAt(1).name == "LevelUI");
     }
 
     [Fact]
