@@ -220,9 +220,9 @@ namespace UnityEngine
             }
         }
 
+        // The object itself may already be inactive (SetActive(false)); its inactive children got no messages.
         static void Deactivate(GameObject go)
         {
-            if (!go.active) return;
             foreach (Component c in go.components.ToArray())
             {
                 if (c is Behaviour b && b.awoken && b.isEnabled && !b.destroyed) Send(b, "OnDisable");
@@ -230,7 +230,7 @@ namespace UnityEngine
             coroutines.RemoveAll(co => co.owner.owner == go);
             foreach (Transform child in go.transform)
             {
-                Deactivate(child.gameObject);
+                if (child.gameObject.active) Deactivate(child.gameObject);
             }
         }
 
