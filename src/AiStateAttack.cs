@@ -50,11 +50,13 @@ public class AiStateAttack : AiState
     }
 
     /// <summary>
-    /// The quadrant toward the target, the trigger a rotating tower's animator plays.
+    /// The quadrant toward the target, the trigger a rotating tower's animator plays. Named as
+    /// EnemyAngle names them: bearings clockwise from straight up, so up-right is "0-90" and
+    /// up-left "270-360".
     /// </summary>
     public string getEnemyAngle()
     {
-        float angle = EnemyAngle.AngleInDeg(transform.position, target.position);
+        float angle = 90 - EnemyAngle.AngleInDeg(transform.position, target.position);
         if (angle < 0)
         {
             angle += 360;

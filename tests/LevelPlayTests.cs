@@ -144,6 +144,7 @@ public class LevelPlayTests
     [Theory]
     [InlineData(-1f, 0f, "180-270")]
     [InlineData(1f, 2f, "0-90")]
+    [InlineData(-1f, 2f, "270-360")]
     public void RotatingTowerPlaysTheQuadrantOfItsTarget(float x, float y, string trigger)
     {
         Level level = Play(100, x, y);
