@@ -64,10 +64,8 @@ public class BannerHandler : MonoBehaviour
         lvlTitle.text = levelTitle;
         lvlDesc.text = levelDesc;
         lvlSelectThumb.sprite = levelThumb;
-        // Runs before selectedDifficulty is reset to "easy" below, so the stats match the
-        // previously selected difficulty.
-        settingStatsForDifficulty();
         progress.selectedDifficulty = "easy";
+        settingStatsForDifficulty();
         if (DataManager.instance.progress.tutorialStep == 1)
         {
             FindObjectOfType<WorldMapTutorial>().playTutorial(levelSelector.transform);
@@ -104,12 +102,12 @@ public class BannerHandler : MonoBehaviour
 
         for (int i = 0; i < modeButtons.Count; i++)
         {
-            // A button with no child 1 goes to the else branch, and GetChild(1) fails there.
+            // A button with no child 1 has no lock to show or hide.
             if (modeButtons[i].childCount > 1 && disabledDifficulty.Contains(modeButtons[i].name))
             {
                 modeButtons[i].GetChild(1).gameObject.SetActive(false);
             }
-            else
+            else if (modeButtons[i].childCount > 1)
             {
                 modeButtons[i].GetChild(1).gameObject.SetActive(true);
             }
