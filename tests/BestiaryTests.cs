@@ -49,10 +49,20 @@ public class BestiaryTests
             descs[i].SetActive(false);
         }
         GameObject[] v = System.Array.ConvertAll(stats, t => t.gameObject), d = descs;
-        info.monsterHP = v[0]; info.monsterHPDesc = d[0]; info.monsterDamage = v[1]; info.monsterDamageDesc = d[1];
-        info.monsterCoin = v[2]; info.monsterCoinDesc = d[2]; info.monsterSpeed = v[3]; info.monsterSpeeDesc = d[3];
-        info.physicalDefense = v[4]; info.physicalDefenseDesc = d[4]; info.magicalDefense = v[5];
-        info.magicalDefenseDesc = d[5]; info.additionalInfo = v[6]; info.additionalInfoDesc = d[6];
+        info.monsterHP = v[0];
+        info.monsterHPDesc = d[0];
+        info.monsterDamage = v[1];
+        info.monsterDamageDesc = d[1];
+        info.monsterCoin = v[2];
+        info.monsterCoinDesc = d[2];
+        info.monsterSpeed = v[3];
+        info.monsterSpeeDesc = d[3];
+        info.physicalDefense = v[4];
+        info.physicalDefenseDesc = d[4];
+        info.magicalDefense = v[5];
+        info.magicalDefenseDesc = d[5];
+        info.additionalInfo = v[6];
+        info.additionalInfoDesc = d[6];
         string[][] book = { new[] { "Green Goblin" }, new[] { "Green Sword", "Green Orc" }, new[] { "Green Bat" } };
         for (int p = 0; p < 3; p++)
         {
@@ -76,12 +86,25 @@ public class BestiaryTests
         MonsterDesc d = entries[name] = Host.Child<MonsterDesc>(parent, name);
         d.gameObject.AddComponent<Image>();
         d.gameObject.AddComponent<Button>();
-        d.canvasMonsterImg = picture; d.bigMonsterImg = new Sprite(); d.canvasMonsterName = title;
-        d.bigMonsterDesc = text; d.monsterDesc = name + " text";
-        d.canvasMonsterHP = stats[0]; d.monsterHP = name + 0; d.canvasMonsterDamage = stats[1]; d.monsterDamage = name + 1;
-        d.canvasMonsterCoin = stats[2]; d.monsterCoin = name + 2; d.canvasMonsterSpeed = stats[3]; d.monsterSpeed = name + 3;
-        d.canvasPhysicalDefense = stats[4]; d.physicalDefense = name + 4; d.canvasMagicalDefense = stats[5];
-        d.magicalDefense = name + 5; d.canvasAdditionalInfo = stats[6]; d.additionalInfo = name + 6;
+        d.canvasMonsterImg = picture;
+        d.bigMonsterImg = new Sprite();
+        d.canvasMonsterName = title;
+        d.bigMonsterDesc = text;
+        d.monsterDesc = name + " text";
+        d.canvasMonsterHP = stats[0];
+        d.monsterHP = name + 0;
+        d.canvasMonsterDamage = stats[1];
+        d.monsterDamage = name + 1;
+        d.canvasMonsterCoin = stats[2];
+        d.monsterCoin = name + 2;
+        d.canvasMonsterSpeed = stats[3];
+        d.monsterSpeed = name + 3;
+        d.canvasPhysicalDefense = stats[4];
+        d.physicalDefense = name + 4;
+        d.canvasMagicalDefense = stats[5];
+        d.magicalDefense = name + 5;
+        d.canvasAdditionalInfo = stats[6];
+        d.additionalInfo = name + 6;
     }
 
     void AssertOpen(bool open, params string[] names)
