@@ -251,17 +251,8 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 if (go.Receives()) Deactivate(go);
-                foreach (Transform child in go.transform)
-                {
-                    DestroyNow(child.gameObject);
-                }
                 go.transform.SetParentRaw(null);
-                foreach (Component c in go.components)
-                {
-                    c.destroyed = true;
-                }
-                go.destroyed = true;
-                objects.Remove(go);
+                Discard(go);
             }
             else if (obj is Component c)
             {
@@ -274,6 +265,21 @@ namespace UnityEngine
             {
                 obj.destroyed = true;
             }
+        }
+
+        // Marks a hierarchy destroyed; its scripts have had their OnDisable once already.
+        static void Discard(GameObject go)
+        {
+            foreach (Transform child in go.transform)
+            {
+                Discard(child.gameObject);
+            }
+            foreach (Component c in go.components)
+            {
+                c.destroyed = true;
+            }
+            go.destroyed = true;
+            objects.Remove(go);
         }
 
         internal static void Step(Coroutine coroutine)
