@@ -38,11 +38,7 @@ public class AiStateAttack : AiState
 
     private void FixedUpdate()
     {
-        // A destroyed target equals null; drop the reference to it.
-        if (target == null)
-        {
-            target = null;
-        }
+        // A destroyed target equals null, so it is not attacked.
         if (!isBuilding && target != null)
         {
             attack.Attack(target);
