@@ -70,9 +70,9 @@ public class AbilityDisplay : MonoBehaviour
             nameText.text = ability.name;
             descriptionText.text = ability.desc;
             modifier = ability.modifier[ability.currentLevel];
-            // "%s" in the description becomes the modifier as a percentage, e.g. 0.15 becomes
-            // "15".
-            descriptionText.text = descriptionText.text.Replace("%s", (modifier * 100).ToString());
+            // "%s" in the description becomes the modifier as a percentage to 7 significant digits,
+            // e.g. 0.15 becomes "15".
+            descriptionText.text = descriptionText.text.Replace("%s", (modifier * 100).ToString("G7"));
             currImage.sprite = getCurrImage();
         }
     }

@@ -40,7 +40,7 @@ public class UpgradeTests
             a.desc = "+%s%";
             a.upgradeEffect = effect;
             a.prices = new List<int> { 1, 3, 5, 7, 9 };
-            a.modifier = new List<float> { 0.1f, 0.2f, 0.3f, 0.4f, 0.5f };
+            a.modifier = new List<float> { 0.1f, 0.15f, 0.3f, 0.4f, 0.5f };
             load.upgrades.Add(a);
             GameObject entry = Host.Child(list, name);
             entry.AddComponent<Button>();
@@ -90,7 +90,7 @@ public class UpgradeTests
         Assert.Equal(("arrow_1", "+10%", "1", "0/5"), (title.text, desc.text, arrow1.priceText.text, arrow1.currentLevel.text));
 
         confirm.onClick.Invoke();
-        Assert.Equal(("+20%", "3", "1/5"), (desc.text, arrow1.priceText.text, arrow1.currentLevel.text));
+        Assert.Equal(("+15%", "3", "1/5"), (desc.text, arrow1.priceText.text, arrow1.currentLevel.text));
         Assert.Equal(("9", "9"), (handler.starsCounter.text, handler.woldMapStarsCounter.text));
         Assert.Single(handler.audioSource.played);
         GameProgressData saved = Saved();
