@@ -85,13 +85,17 @@ public class NumerateAllButtons : MonoBehaviour
     /// </summary>
     private int getSceneIndex(string scene)
     {
-        for (int i = 0; !string.IsNullOrEmpty(SceneUtility.GetScenePathByBuildIndex(i)); i++)
+        for (int i = 0; ; i++)
         {
-            if (SceneUtility.GetScenePathByBuildIndex(i).EndsWith("/" + scene + ".unity"))
+            string path = SceneUtility.GetScenePathByBuildIndex(i);
+            if (string.IsNullOrEmpty(path))
+            {
+                return -1;
+            }
+            if (path.EndsWith("/" + scene + ".unity"))
             {
                 return i;
             }
         }
-        return -1;
     }
 }
