@@ -179,9 +179,9 @@ public class AbilityDisplay : MonoBehaviour
     {
         upgradeAnimLenght = upgradeAnimObj.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length;
         upgradeAnimSpeed = upgradeAnimObj.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).speed;
-        // Lifetime of the effect is the state length times its speed, read on the spawn frame; for
-        // a 2 s clip at speed 0.5 the object is destroyed after 1 s.
-        realLenght = upgradeAnimLenght * upgradeAnimSpeed;
+        // Lifetime of the effect is the state length divided by its speed, read on the spawn frame;
+        // for a 2 s clip at speed 0.5 the object is destroyed after 4 s.
+        realLenght = upgradeAnimLenght / upgradeAnimSpeed;
         Destroy(upgradeAnimObj, realLenght);
     }
 

@@ -27,7 +27,7 @@ public class ButtonsInteraction : MonoBehaviour, IPointerDownHandler, IPointerUp
         if (gameObject.GetComponent<Button>().interactable)
         {
             // Each press shrinks x and y by 0.05, so 1 becomes 0.95.
-            transform.localScale -= new Vector3(0.05f, 0.05f, 1.0f);
+            transform.localScale -= new Vector3(0.05f, 0.05f, 0f);
         }
     }
 }

@@ -124,9 +124,9 @@ public class LevelLoader : MonoBehaviour
                 isLoadDone = true;
                 if (!exitFromScene)
                 {
-                    StartCoroutine(LoadAdditiveUI("LevelUI", progresTimer - minLoading));
+                    StartCoroutine(LoadAdditiveUI("LevelUI", 0f));
                 }
-                StartCoroutine(MinLoading(progresTimer - minLoading));
+                StartCoroutine(MinLoading(0f));
             }
         }
     }
