@@ -13,12 +13,12 @@ public class TowerActionSell : TowerAction
     private void OnEnable()
     {
         // Listens only while enabled, so a disabled sell action ignores clicks.
-        EventManager.StartListening("UserUiClick", new UnityEngine.Events.UnityAction<GameObject, string>(UserUiClick));
+        EventManager.StartListening("UserUiClick", UserUiClick);
     }
 
     private void OnDisable()
     {
-        EventManager.StopListening("UserUiClick", new UnityEngine.Events.UnityAction<GameObject, string>(UserUiClick));
+        EventManager.StopListening("UserUiClick", UserUiClick);
     }
 
     void Awake()

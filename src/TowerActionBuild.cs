@@ -12,12 +12,12 @@ public class TowerActionBuild : TowerAction
 
     private void OnEnable()
     {
-        EventManager.StartListening("UserUiClick", new UnityEngine.Events.UnityAction<GameObject, string>(UserUiClick));
+        EventManager.StartListening("UserUiClick", UserUiClick);
     }
 
     private void OnDisable()
     {
-        EventManager.StopListening("UserUiClick", new UnityEngine.Events.UnityAction<GameObject, string>(UserUiClick));
+        EventManager.StopListening("UserUiClick", UserUiClick);
     }
 
     void UserUiClick(GameObject obj, string param)

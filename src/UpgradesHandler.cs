@@ -24,7 +24,7 @@ public class UpgradesHandler : MonoBehaviour
     void Start()
     {
         // The confirm button only refreshes the counters here.
-        confirmUpgrade.onClick.AddListener(() => setTotalStars());
+        confirmUpgrade.onClick.AddListener(setTotalStars);
     }
 
     private void upgrade()
