@@ -30,7 +30,7 @@ public class AbilityDisplay : MonoBehaviour
     {
         // добавляет функцию на кнопку upgradeButton для её вызова
         upgradeButton.onClick.AddListener(buyAbility);
-        loadUpgrades = (LoadUpgrades)FindObjectOfType(typeof(LoadUpgrades));
+        loadUpgrades = FindObjectOfType<LoadUpgrades>();
     }
 
     // Filled on Start, once LoadUpgrades has applied the saved state on its Awake.

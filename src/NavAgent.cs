@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class NavAgent : MonoBehaviour {
     public float speed = 1f;
-    public UnityEngine.GameObject selectedIndicator;
+    public GameObject selectedIndicator;
     [HideInInspector]
     public bool move = true;
     [HideInInspector]
@@ -106,6 +106,6 @@ public class NavAgent : MonoBehaviour {
     }
 
     public void LookAt(Transform target) {
-        SetSpriteDirection((Vector2)(target.position - transform.position));
+        SetSpriteDirection(target.position - transform.position);
     }
 }
