@@ -38,7 +38,7 @@ public class Tower : MonoBehaviour
         return clickedTowerIcon.GetComponent<TowerActionBuild>();
     }
 
-    public List<TowerAction> getGetCurrentActions()
+    public List<TowerAction> getCurrentActions()
     {
         return actions.GetComponent<TowerActionsInspector>().actions;
     }
@@ -49,9 +49,9 @@ public class Tower : MonoBehaviour
     /// </summary>
     public void DisableConfirmIcon()
     {
-        for (int i = 0; i < getGetCurrentActions().Count; i++)
+        for (int i = 0; i < getCurrentActions().Count; i++)
         {
-            TowerActionBuild towerBuildAction = getGetCurrentActions()[i].GetComponent<TowerActionBuild>();
+            TowerActionBuild towerBuildAction = getCurrentActions()[i].GetComponent<TowerActionBuild>();
 
             if (towerBuildAction)
             {
@@ -146,9 +146,9 @@ public class Tower : MonoBehaviour
             if (actions.GetComponent<TowerActionsInspector>().actions[i].name == "BuildAction")
             {
                 GameObject towerActionBuild = actions.GetComponent<TowerActionsInspector>().actions[i].gameObject;
-                int portPrice = towerActionBuild.GetComponent<TowerActionBuild>().towerPrefab.GetComponent<Price>().price;
+                int towerPrice = towerActionBuild.GetComponent<TowerActionBuild>().towerPrefab.GetComponent<Price>().price;
                 Transform enabledActions = towerActionBuild.transform.GetChild(0).transform;
-                enableIfGold(portPrice, enabledActions);
+                enableIfGold(towerPrice, enabledActions);
             }
         }
     }
