@@ -12,18 +12,18 @@ public class BackBtnHandler : MonoBehaviour
     public List<Button> simulateExitClick;
     public Button quitGame;
 
-    bool _allClosed;
+    bool _anyOpen;
 
-    bool AllClosed
+    bool AnyOpen
     {
-        get => _allClosed;
+        get => _anyOpen;
         // The setter only ever sets the flag to true, so one active button keeps it true for the
         // rest of the loop.
         set
         {
             if (value)
             {
-                _allClosed = value;
+                _anyOpen = value;
             }
         }
     }
@@ -32,7 +32,7 @@ public class BackBtnHandler : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            _allClosed = false;
+            _anyOpen = false;
             // Escape does nothing during tutorial step 1.
             if (DataManager.instance.progress.tutorialStep == 1)
             {
@@ -41,14 +41,14 @@ public class BackBtnHandler : MonoBehaviour
 
             for (int i = 0; i < simulateExitClick.Count; i++)
             {
-                AllClosed = simulateExitClick[i].IsActive();
+                AnyOpen = simulateExitClick[i].IsActive();
                 if (simulateExitClick[i].IsActive())
                 {
                     simulateExitClick[i].onClick.Invoke();
                 }
             }
 
-            if (!AllClosed)
+            if (!AnyOpen)
             {
                 quitGame.onClick.Invoke();
             }
