@@ -197,9 +197,9 @@ public class DailyManager : MonoBehaviour {
         // first and second 't' of the button name must be the 1-based day number. For example, a
         // piece "5" stores index 4.
         int starsForReward = Convert.ToInt32(button.parent.GetChild(button.GetSiblingIndex() - 1).GetComponent<Text>().text);
-        string[] name = button.name.Split('t');
+        string[] nameParts = button.name.Split('t');
 
-        progress.rewardTimer.daysCollected.Add(Convert.ToInt32(name[1])-1);
+        progress.rewardTimer.daysCollected.Add(Convert.ToInt32(nameParts[1])-1);
         // The sibling after the button is that day's collected marker.
         button.parent.GetChild(button.GetSiblingIndex() + 1).gameObject.SetActive(true);
         progress.currentStars += starsForReward;

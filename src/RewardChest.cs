@@ -36,10 +36,10 @@ public class RewardChest : MonoBehaviour {
     void Reward()
     {
         // The rewards list must not be empty. Each entry is equally likely.
-        int index = rewards[UnityEngine.Random.Range(0, rewards.Count)];
-        starsReward.text = index.ToString();
+        int reward = rewards[UnityEngine.Random.Range(0, rewards.Count)];
+        starsReward.text = reward.ToString();
         GameProgressData progress = DataManager.instance.progress;
-        progress.currentStars += index;
+        progress.currentStars += reward;
         DataManager.instance.SaveGameProgress();
     }
 

@@ -56,7 +56,7 @@ public class TouchCamera : MonoBehaviour {
             else
             {
                 
-                Vector2 screen1 = new Vector2(myCamera.pixelWidth, myCamera.pixelHeight);
+                Vector2 screenSize = new Vector2(myCamera.pixelWidth, myCamera.pixelHeight);
 
                 Vector2[] newTouchPositions = { Input.GetTouch(0).position, Input.GetTouch(1).position };
                 Vector2 newTouchVector = newTouchPositions[0] - newTouchPositions[1];
@@ -65,10 +65,10 @@ public class TouchCamera : MonoBehaviour {
                 // Order matters. Add the old midpoint's offset from screen centre at the old size,
                 // rescale, then subtract the new midpoint's offset at the new size. This keeps the
                 // world point under the fingers in place.
-                transform.position += transform.TransformDirection((Vector3)((oldTouchPositions[0] + oldTouchPositions[1] - screen1) * myCamera.orthographicSize / screen1.y)); 
+                transform.position += transform.TransformDirection((Vector3)((oldTouchPositions[0] + oldTouchPositions[1] - screenSize) * myCamera.orthographicSize / screenSize.y)); 
                 // Fingers spreading to twice their distance halves the size, which zooms in.
                 myCamera.orthographicSize *= oldTouchDistance / newTouchDistance;
-                transform.position -= transform.TransformDirection((Vector3)((newTouchPositions[0] + newTouchPositions[1] - screen1) * myCamera.orthographicSize / screen1.y));
+                transform.position -= transform.TransformDirection((Vector3)((newTouchPositions[0] + newTouchPositions[1] - screenSize) * myCamera.orthographicSize / screenSize.y));
 
                 oldTouchPositions[0] = newTouchPositions[0];
                 oldTouchPositions[1] = newTouchPositions[1];
