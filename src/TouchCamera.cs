@@ -68,7 +68,7 @@ public class TouchCamera : MonoBehaviour {
                 transform.position += transform.TransformDirection((Vector3)((oldTouchPositions[0] + oldTouchPositions[1] - screenSize) * myCamera.orthographicSize / screenSize.y)); 
                 // Fingers spreading to twice their distance halves the size, which zooms in.
                 myCamera.orthographicSize *= oldTouchDistance / newTouchDistance;
-                transform.position -= transform.TransformDirection((Vector3)((newTouchPositions[0] + newTouchPositions[1] - screenSize) * myCamera.orthographicSize / screenSize.y));
+                transform.position -= transform.TransformDirection((newTouchPositions[0] + newTouchPositions[1] - screenSize) * myCamera.orthographicSize / screenSize.y);
 
                 oldTouchPositions[0] = newTouchPositions[0];
                 oldTouchPositions[1] = newTouchPositions[1];
