@@ -91,14 +91,10 @@ public class BannerHandler : MonoBehaviour
         }
 
         modes = levelSelector.transform.GetChild(3);
-        Transform modesButton1 = modes.GetChild(0);
-        Transform modesButton2 = modes.GetChild(1);
-        Transform modesButton3 = modes.GetChild(2);
-
         modeButtons = new List<Transform>();
-        modeButtons.Add(modesButton1);
-        modeButtons.Add(modesButton2);
-        modeButtons.Add(modesButton3);
+        modeButtons.Add(modes.GetChild(0));
+        modeButtons.Add(modes.GetChild(1));
+        modeButtons.Add(modes.GetChild(2));
 
         for (int i = 0; i < modeButtons.Count; i++)
         {

@@ -61,8 +61,7 @@ public class DailyManager : MonoBehaviour {
         if (CompareReult == 1)
         {
             // currentDate > oldDate
-            int days = 1;
-            increaseUlockDays(days);
+            increaseUlockDays(1);
         }
 
         // With 10 days unlocked, calcDayWeek gives day 3 of week 1. That enables all of week 0 and

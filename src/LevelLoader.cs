@@ -20,8 +20,7 @@ public class LevelLoader : MonoBehaviour
 
     void Start()
     {
-        Scene theScene = SceneManager.GetActiveScene();
-        string sceneName = theScene.name;
+        string sceneName = SceneManager.GetActiveScene().name;
         // The start screen and reset levels skip the door-opening animation.
         if (sceneName.StartsWith("StartScreen"))
         {

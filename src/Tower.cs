@@ -105,7 +105,7 @@ public class Tower : MonoBehaviour
     /// </summary>
     private void enableIfGold(int price, Transform enabledActions)
     {
-        Color32 color = new Color32();
+        Color32 color;
         if (uiManager.GetGold() < price)
         {
             color = new Color32(140, 140, 140, 255);

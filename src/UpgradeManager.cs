@@ -111,7 +111,6 @@ public class UpgradeManager : MonoBehaviour
     /// </summary>
     private float getSavedModifier(string name)
     {
-        float modifier = 0;
         for(int i = 0; i < progress.completedUpgrades.Count; i++)
         {
             if(progress.completedUpgrades[i].name == name)
@@ -119,7 +118,7 @@ public class UpgradeManager : MonoBehaviour
                 return progress.completedUpgrades[i].modifier;
             }
         }
-        return modifier;
+        return 0;
     }
 
     public float getModifierForType(string towerName, string modifierType)
